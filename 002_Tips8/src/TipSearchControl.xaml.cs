@@ -1,0 +1,28 @@
+using Tips8.Models;
+using Windows.UI.Xaml.Controls;
+using Windows.UI.Xaml.Input;
+
+namespace Tips8
+{
+    public sealed partial class TipSearchControl : UserControl
+    {
+        public TipSearchControl()
+        {
+            this.InitializeComponent();
+            // A new model per control instance, so each search box keeps its own text.
+            this.DataContext = new TipSearchModel();
+        }
+
+        void SearchTextKeyDown(object sender, KeyRoutedEventArgs e)
+        {
+            if (e.Key == Windows.System.VirtualKey.Enter)
+            {
+                var m = (TipSearchModel)this.DataContext;
+                // Copied from the box here because the TextBox has no binding, so SearchText is
+                // otherwise never updated before the command runs.
+                m.SearchText = ((TextBox)sender).Text;
+                m.SearchCommand.Execute(null);
+            }
+        }
+    }
+}
