@@ -1,5 +1,3 @@
-using Windows.UI.Xaml.Controls;
-
 namespace Tips8
 {
     public sealed partial class TipTileControl

@@ -1,4 +1,3 @@
-using Windows.Foundation;
 using Windows.UI.Xaml;
 using Windows.UI.Xaml.Controls;
 using Tools.Model;

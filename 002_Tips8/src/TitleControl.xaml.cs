@@ -1,11 +1,8 @@
 using System;
 using Tools.Model;
 using Tools.Reflection;
-using Windows.Foundation;
-using Windows.Foundation.Collections;
 using Windows.UI.Xaml;
 using Windows.UI.Xaml.Controls;
-using Windows.UI.Xaml.Navigation;
 
 namespace Tips8
 {

@@ -14,7 +14,7 @@ namespace Tools.Text
         /// Format entire exception stack for display.
         /// </summary>
         /// <param name="ex">Top-most exception in the hierarchy.</param>
-        public static string FormatMessage(Exception ex)
+        public static string FormatMessage(this Exception ex)
         {
             var text = new StringBuilder();
 

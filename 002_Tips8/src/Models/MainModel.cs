@@ -2,9 +2,6 @@ using System;
 using System.Linq;
 using System.Windows.Input;
 using Windows.ApplicationModel.DataTransfer;
-using Windows.UI.Xaml.Data;
-using Tips8.SharedCode.Models;
-using Tips8.Utilities;
 using Tools.Commands;
 
 namespace Tips8.Models

@@ -1,5 +1,4 @@
 using TipsCommon;
-using Tools.Samples;
 
 namespace Tips8.Models
 {

@@ -1,11 +1,6 @@
 using System;
 using Windows.Storage;
-using Windows.Storage.Streams;
-using Windows.UI.Xaml.Media;
-using Windows.UI.Xaml.Media.Imaging;
-using Tips8.SharedCode.Models;
 using Tools;
-using Tools.Collections;
 using Tools.Model;
 using TipsCommon.Data;
 
