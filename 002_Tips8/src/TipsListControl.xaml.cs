@@ -23,6 +23,12 @@ namespace Tips8
             set { SetValue(SnappedProperty, value); }
         }
 
+        public TipsListControl()
+        {
+            this.InitializeComponent();
+            Loaded += OnLoaded;
+        }
+
         TipsListModel Model
         {
             get { return (TipsListModel)DataContext; }
@@ -55,6 +61,11 @@ namespace Tips8
         void ShowSelectedTip()
         {
             var selectedTip = Model.SelectedTip;
+            horizontalView.SelectedItem = selectedTip;
+            verticalView.SelectedItem = selectedTip;
+            if (selectedTip == null) return;
+            if (Snapped) verticalView.ScrollIntoView(selectedTip);
+            else horizontalView.ScrollIntoView(selectedTip);
         }
     }
 }

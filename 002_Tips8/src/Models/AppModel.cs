@@ -102,7 +102,7 @@ namespace Tips8.Models
 			await Cache.Load();
 
 			var allTips = GetAllTips();
-			Main.RecentTips.Start(allTips);
+			Main.RecentTips.Start(GetAvailableTips());
 			Main.FavoriteTips.Start(allTips);
 
 			RefreshCurrentTip();
@@ -149,7 +149,7 @@ namespace Tips8.Models
 
 			//update the lists
 			var allTips = GetAllTips();
-			Main.RecentTips.Update(allTips);
+			Main.RecentTips.Update(GetAvailableTips());
 			Main.FavoriteTips.Update(allTips);
 
 			//move to the recently selected tip
