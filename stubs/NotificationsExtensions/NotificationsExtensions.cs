@@ -38,6 +38,21 @@ namespace NotificationsExtensions
             return document;
         }
     }
+
+    /// <summary>A template with a heading and a wrapped body.</summary>
+    public abstract class HeadingContent : NotificationContent
+    {
+        protected HeadingContent(string template) : this(template, new NotificationContentText(), new NotificationContentText()) { }
+        private HeadingContent(string template, NotificationContentText heading, NotificationContentText body)
+            : base(template, heading, body)
+        {
+            TextHeading = heading;
+            TextBodyWrap = body;
+        }
+
+        public NotificationContentText TextHeading { get; private set; }
+        public NotificationContentText TextBodyWrap { get; private set; }
+    }
 }
 
 namespace NotificationsExtensions.TileContent
@@ -55,18 +70,10 @@ namespace NotificationsExtensions.TileContent
         public NotificationContentText TextBodyWrap { get; private set; }
     }
 
-    public class TileWideText09 : NotificationContent, ITileNotificationContent
+    public class TileWideText09 : HeadingContent, ITileNotificationContent
     {
-        internal TileWideText09() : this(new NotificationContentText(), new NotificationContentText()) { }
-        private TileWideText09(NotificationContentText heading, NotificationContentText body)
-            : base("TileWideText09", heading, body)
-        {
-            TextHeading = heading;
-            TextBodyWrap = body;
-        }
+        internal TileWideText09() : base("TileWideText09") { }
 
-        public NotificationContentText TextHeading { get; private set; }
-        public NotificationContentText TextBodyWrap { get; private set; }
         public TileSquareText04 SquareContent { get; set; }
 
         public XmlDocument GetXml()
@@ -86,18 +93,10 @@ namespace NotificationsExtensions.TileContent
 
 namespace NotificationsExtensions.ToastContent
 {
-    public class ToastText02 : NotificationContent
+    public class ToastText02 : HeadingContent
     {
-        internal ToastText02() : this(new NotificationContentText(), new NotificationContentText()) { }
-        private ToastText02(NotificationContentText heading, NotificationContentText body)
-            : base("ToastText02", heading, body)
-        {
-            TextHeading = heading;
-            TextBodyWrap = body;
-        }
+        internal ToastText02() : base("ToastText02") { }
 
-        public NotificationContentText TextHeading { get; private set; }
-        public NotificationContentText TextBodyWrap { get; private set; }
         public string Launch { get; set; }
 
         public XmlDocument GetXml()

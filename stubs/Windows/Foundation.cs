@@ -25,7 +25,6 @@ namespace Windows.Foundation
     public interface IAsyncOperation<TResult>
     {
         TaskAwaiter<TResult> GetAwaiter();
-        Task<TResult> AsTask();
     }
 
     internal class AsyncOperation<TResult> : IAsyncOperation<TResult>
@@ -33,13 +32,12 @@ namespace Windows.Foundation
         private readonly Task<TResult> task;
         public AsyncOperation(Task<TResult> task) { this.task = task; }
         public TaskAwaiter<TResult> GetAwaiter() { return task.GetAwaiter(); }
-        public Task<TResult> AsTask() { return task; }
     }
 }
 
 namespace Windows.System
 {
-    public enum VirtualKey { None = 0, Enter = 13, Escape = 27 }
+    public enum VirtualKey { None = 0, Enter = 13 }
 
     public static class Launcher
     {

@@ -10,7 +10,7 @@ using Windows.Storage.Streams;
 
 namespace Windows.Storage
 {
-    public enum CreationCollisionOption { GenerateUniqueName, ReplaceExisting, FailIfExists, OpenIfExists }
+    public enum CreationCollisionOption { ReplaceExisting }
     public enum FileAccessMode { Read, ReadWrite }
 
     public class ApplicationDataContainer
@@ -57,10 +57,7 @@ namespace Windows.Storage
         public Task<StorageFile> CreateFileAsync(string desiredName, CreationCollisionOption options)
         {
             var path = Combine(desiredName);
-            if (options == CreationCollisionOption.ReplaceExisting || !File.Exists(path))
-                File.WriteAllBytes(path, new byte[0]);
-            else if (options == CreationCollisionOption.FailIfExists)
-                throw new IOException("The file exists: " + desiredName);
+            File.WriteAllBytes(path, new byte[0]);
             return Task.FromResult(new StorageFile(path));
         }
 
@@ -140,7 +137,7 @@ namespace Windows.ApplicationModel.Activation
 
 namespace Windows.ApplicationModel.Background
 {
-    public enum SystemConditionType { Invalid, UserPresent, UserNotPresent, InternetAvailable }
+    public enum SystemConditionType { Invalid, UserPresent }
 
     public interface IBackgroundTrigger { }
     public interface IBackgroundCondition { }

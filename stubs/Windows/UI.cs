@@ -123,7 +123,7 @@ namespace Windows.UI.ViewManagement
 
 namespace Windows.UI.Notifications
 {
-    public enum NotificationSetting { Enabled, DisabledForApplication, DisabledForUser, DisabledByGroupPolicy, DisabledByManifest }
+    public enum NotificationSetting { Enabled, DisabledForApplication }
 
     public class TileNotification
     {
@@ -228,7 +228,7 @@ namespace Windows.ApplicationModel.DataTransfer
     public class DataRequest
     {
         internal DataRequest() { Data = new DataPackage(); }
-        public DataPackage Data { get; set; }
+        public DataPackage Data { get; private set; }
         /// <summary>Stand-in: the text given to FailWithDisplayText, else null.</summary>
         public string FailureText { get; private set; }
         public void FailWithDisplayText(string value) { FailureText = value; }

@@ -148,7 +148,6 @@ namespace Windows.UI.Xaml
 
     public class PropertyMetadata
     {
-        public PropertyMetadata(object defaultValue) : this(defaultValue, null) { }
         public PropertyMetadata(object defaultValue, PropertyChangedCallback propertyChangedCallback)
         {
             DefaultValue = defaultValue;
@@ -173,15 +172,11 @@ namespace Windows.UI.Xaml
 
     public class DependencyPropertyChangedEventArgs
     {
-        internal DependencyPropertyChangedEventArgs(DependencyProperty property, object oldValue, object newValue)
+        internal DependencyPropertyChangedEventArgs(object newValue)
         {
-            Property = property;
-            OldValue = oldValue;
             NewValue = newValue;
         }
 
-        public DependencyProperty Property { get; private set; }
-        public object OldValue { get; private set; }
         public object NewValue { get; private set; }
     }
 
@@ -201,7 +196,7 @@ namespace Windows.UI.Xaml
             var oldValue = GetValue(dp);
             values[dp] = value;
             if (!Equals(oldValue, value) && dp.Metadata.PropertyChangedCallback != null)
-                dp.Metadata.PropertyChangedCallback(this, new DependencyPropertyChangedEventArgs(dp, oldValue, value));
+                dp.Metadata.PropertyChangedCallback(this, new DependencyPropertyChangedEventArgs(value));
         }
     }
 
@@ -309,7 +304,6 @@ namespace Windows.UI.Xaml
         private Timer timer;
 
         public TimeSpan Interval { get; set; }
-        public bool IsEnabled { get { return timer != null; } }
         public event EventHandler<object> Tick;
 
         /// <summary>Ticks for real; a tick runs on the thread that started the timer where it has a
@@ -416,8 +410,6 @@ namespace Windows.UI.Xaml.Controls
     public class Frame : ContentControl
     {
         private readonly Stack<Type> backStack = new Stack<Type>();
-
-        public bool CanGoBack { get { return backStack.Count > 0; } }
 
         public bool Navigate(Type sourcePageType)
         {
