@@ -142,17 +142,15 @@ namespace Windows.ApplicationModel.Background
     public interface IBackgroundTrigger { }
     public interface IBackgroundCondition { }
 
+    /// <summary>Nothing here fires a trigger or checks a condition: only the registry is kept.</summary>
     public class MaintenanceTrigger : IBackgroundTrigger
     {
-        public MaintenanceTrigger(uint freshnessTime, bool oneShot) { FreshnessTime = freshnessTime; OneShot = oneShot; }
-        public uint FreshnessTime { get; private set; }
-        public bool OneShot { get; private set; }
+        public MaintenanceTrigger(uint freshnessTime, bool oneShot) { }
     }
 
     public class SystemCondition : IBackgroundCondition
     {
-        public SystemCondition(SystemConditionType conditionType) { ConditionType = conditionType; }
-        public SystemConditionType ConditionType { get; private set; }
+        public SystemCondition(SystemConditionType conditionType) { }
     }
 
     /// <summary>The registry is a list in memory.</summary>
@@ -180,13 +178,10 @@ namespace Windows.ApplicationModel.Background
 
     public class BackgroundTaskBuilder
     {
-        private readonly List<IBackgroundCondition> conditions = new List<IBackgroundCondition>();
-        private IBackgroundTrigger trigger;
-
         public string Name { get; set; }
         public string TaskEntryPoint { get; set; }
-        public void SetTrigger(IBackgroundTrigger trigger) { this.trigger = trigger; }
-        public void AddCondition(IBackgroundCondition condition) { conditions.Add(condition); }
+        public void SetTrigger(IBackgroundTrigger trigger) { }
+        public void AddCondition(IBackgroundCondition condition) { }
 
         public BackgroundTaskRegistration Register()
         {

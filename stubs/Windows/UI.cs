@@ -64,7 +64,6 @@ namespace Windows.UI.Popups
             Console.WriteLine("[Dialog] {0}\n{1}\n[{2}]", Title, Content, string.Join("] [", commands.Select(c => c.Label)));
             var answer = Answers.Count > 0 ? Answers.Dequeue() : null;
             var chosen = commands.FirstOrDefault(c => c.Label == answer) ?? commands[0];
-            if (chosen.Invoked != null) chosen.Invoked(chosen);
             return new AsyncOperation<IUICommand>(Task.FromResult(chosen));
         }
     }
@@ -153,16 +152,10 @@ namespace Windows.UI.Notifications
         }
 
         public ScheduledToastNotification(XmlDocument content, DateTimeOffset deliveryTime, TimeSpan snoozeInterval, uint maximumSnoozeCount)
-            : this(content, deliveryTime)
-        {
-            SnoozeInterval = snoozeInterval;
-            MaximumSnoozeCount = maximumSnoozeCount;
-        }
+            : this(content, deliveryTime) { }
 
         public XmlDocument Content { get; private set; }
         public DateTimeOffset DeliveryTime { get; private set; }
-        public TimeSpan? SnoozeInterval { get; private set; }
-        public uint MaximumSnoozeCount { get; private set; }
         public string Id { get; set; }
     }
 
