@@ -67,6 +67,9 @@ namespace Tests
             var main = Launch("TipId=6");
             Assert.Equal(6, main.RecentTips.SelectedTip.Id);
             Assert.Equal(new[] { 1, 2, 3, 4, 5, 6 }, Ids(main.RecentTips));
+            main = Launch("TipId=3");
+            Assert.Equal(3, main.RecentTips.SelectedTip.Id);
+            Assert.Equal(new[] { 1, 2, 3, 4, 5, 6 }, Ids(main.RecentTips));
 
             ApplicationData.Current.RoamingSettings.Values.Clear();
             Assert.Equal(2, Launch("TipId=x").RecentTips.SelectedTip.Id);
@@ -83,7 +86,8 @@ namespace Tests
                 var settings = new SettingsModel(ApplicationData.Current.RoamingSettings, ApplicationData.Current.LocalSettings);
                 settings.GreatestTipIndex = 1;
                 settings.LastTipTime = DateTime.Now - TimeSpan.FromSeconds(59);
-                var main = Launch();
+                // Launched from the toast of a tip already out, the timer still reveals the next.
+                var main = Launch("TipId=2");
                 Assert.Equal(2, main.RecentTips.Tips.Count);
 
                 Assert.True(Application.RunUntil(() => settings.GreatestTipIndex == 2, TimeSpan.FromSeconds(10)));
@@ -134,9 +138,13 @@ namespace Tests
             box.RaiseKeyDown(VirtualKey.Enter);
             Assert.Equal("8 tip(s) found.", model.Summary);
 
-            // A tip whose file omits its title can't be searched by text.
-            App.Model.Cache.Tips.Add(new Tip { Id = 9 });
+            // A tip without a readable title is still searched; one that omits its title and
+            // detail can't be.
+            App.Model.Cache.Tips.Add(new Tip { Id = 9, Title = "9", Icon = "", Detail = "desktop" });
             box.Text = "desktop";
+            box.RaiseKeyDown(VirtualKey.Enter);
+            Assert.Equal(new[] { 8, 9 }, model.Tips.Select(t => t.Id));
+            App.Model.Cache.Tips.Add(new Tip { Id = 10 });
             box.RaiseKeyDown(VirtualKey.Enter);
             Assert.Equal(new NullReferenceException().Message, model.Summary);
             Assert.Equal("Search Failed", MessageDialog.LastShown.Title);

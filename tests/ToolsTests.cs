@@ -117,6 +117,8 @@ namespace Tests
             Assert.Equal(Visibility.Visible, model.Ticks[3].IsNotCulledVisibility);
             Assert.Equal(Visibility.Collapsed, model.Ticks[12].IsNotCulledVisibility);
             Assert.Equal(Visibility.Visible, model.Ticks[23].IsNotCulledVisibility);
+            var centred = new HorizontalDialBase.ViewModel { MinValue = -180, MaxValue = 180, TickInterval = 15 };
+            Assert.Equal(Visibility.Visible, centred.Ticks[12].IsNotCulledVisibility);
 
             model.WrapValue = true;
             Assert.Equal(Math.PI / 2, model.ValueToRadians(450), 10);

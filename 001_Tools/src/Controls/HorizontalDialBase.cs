@@ -281,8 +281,8 @@ namespace Tools.Controls
                 get
                 {
                     // Angle relative to the current dial value, so the tick under the current
-                    // value is at zero.
-                    return dial.ValueToRadians(Value - dial.Value);
+                    // value is at zero; MinValue is added back since ValueToRadians takes it off.
+                    return dial.ValueToRadians(Value - dial.Value + dial.MinValue);
                 }
             }
 

@@ -120,12 +120,14 @@ namespace Tips8.Models
 		private void RefreshCurrentTip()
 		{
 			// A launch tip id only counts when the loaded cache holds it, so a stale or unknown id
-			// falls back to the time-based reveal.
+			// falls back to the time-based reveal. Only a tip not yet revealed is revealed by it; an
+			// older one is just selected.
 			var goesToTip = GoToTipId > 0 && Cache.Tips.Any(tip => tip.Id == GoToTipId);
-			if (DateTime.Now > NextTipTime || goesToTip)
+			var revealsTip = goesToTip && Cache.Tips.TakeWhile(tip => tip.Id != GoToTipId).Count() > Settings.GreatestTipIndex;
+			if (DateTime.Now > NextTipTime || revealsTip)
 			{
 				int newIndex;
-				if (goesToTip)
+				if (revealsTip)
 				{
 					//find the index of the tip we want to go to
 					newIndex = Cache.Tips.TakeWhile(tip => tip.Id != GoToTipId).Count();
@@ -166,6 +168,8 @@ namespace Tips8.Models
 					.FirstOrDefault();
 			}
 			Main.RecentTips.SelectedTip = selectedTip;
+			// The launch tip is gone to once; later ticks reveal by time.
+			GoToTipId = 0;
 
 			//update the timer
 			_timer.Stop();

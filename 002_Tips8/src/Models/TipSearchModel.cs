@@ -71,7 +71,7 @@ namespace Tips8.Models
                             from tip in tips
                             where 
                                 tip.Title.Contains(SearchText) ||
-                                tip.TextTitle.Contains(SearchText) ||
+                                (tip.TextTitle != null && tip.TextTitle.Contains(SearchText)) ||
                                 tip.Icon.Contains(SearchText) ||
                                 tip.Detail.Contains(SearchText)
                             select tip
