@@ -123,14 +123,15 @@ namespace Tips8.Models
 			// falls back to the time-based reveal. Only a tip not yet revealed is revealed by it; an
 			// older one is just selected.
 			var goesToTip = GoToTipId > 0 && Cache.Tips.Any(tip => tip.Id == GoToTipId);
-			var revealsTip = goesToTip && Cache.Tips.TakeWhile(tip => tip.Id != GoToTipId).Count() > Settings.GreatestTipIndex;
+			var goToIndex = Cache.Tips.TakeWhile(tip => tip.Id != GoToTipId).Count();
+			var revealsTip = goesToTip && goToIndex > Settings.GreatestTipIndex;
 			if (DateTime.Now > NextTipTime || revealsTip)
 			{
 				int newIndex;
 				if (revealsTip)
 				{
 					//find the index of the tip we want to go to
-					newIndex = Cache.Tips.TakeWhile(tip => tip.Id != GoToTipId).Count();
+					newIndex = goToIndex;
 				}
 				else
 				{
