@@ -55,7 +55,7 @@ namespace Tools.Commands
             var handler = CanExecuteChanged;
             if (handler != null)
             {
-                CanExecuteChanged(this, new EventArgs());
+                handler(this, new EventArgs());
             }
         }
     }

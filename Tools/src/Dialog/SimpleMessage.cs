@@ -15,8 +15,7 @@ namespace Tools.Dialog
         {
             var dialog = new MessageDialog(message);
             if (title != null) dialog.Title = title;
-            var result = dialog.ShowAsync();
-            return result;
+            return dialog.ShowAsync();
         }
 
         public static IAsyncOperation<IUICommand> ShowErrorAsync(string title, Exception ex)

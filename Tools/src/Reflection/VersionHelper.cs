@@ -9,13 +9,11 @@ namespace Tools.Reflection
         /// <summary>
         /// Returns null rather than throwing when the version cannot be read.
         /// </summary>
-        public static Version TryGetAssemblyVersion(Assembly ass)
+        public static Version TryGetAssemblyVersion(Assembly assembly)
         {
             try
             {
-                var appname = new AssemblyName(ass.FullName);
-
-                return appname.Version;
+                return new AssemblyName(assembly.FullName).Version;
             }
             catch (Exception)
             {
@@ -24,24 +22,24 @@ namespace Tools.Reflection
             }
         }
 
-        public static string TryGetAssemblyTitle(Assembly ass)
+        public static string TryGetAssemblyTitle(Assembly assembly)
         {
             try
             {
                 // Only the first title attribute is used if several are present.
-                var attribs = ass.GetCustomAttributes(typeof (AssemblyTitleAttribute));
+                var attribs = assembly.GetCustomAttributes(typeof (AssemblyTitleAttribute));
                 var title = attribs.FirstOrDefault();
                 if (title != null)
                 {
                     return ((AssemblyTitleAttribute) title).Title;
                 }
                 // Falls back to the full name when no title attribute exists or reading it fails.
-                return ass.FullName;
+                return assembly.FullName;
             }
             catch (Exception)
             {
 
-                return ass.FullName;
+                return assembly.FullName;
             }
         }
     }
