@@ -19,9 +19,9 @@ namespace Tools.Geo
             return sb.ToString().Replace(Environment.NewLine, separator);
         }
 
-        private static void AppendIfPresent(string address, StringBuilder builder)
+        private static void AppendIfPresent(string part, StringBuilder builder)
         {
-            if (!String.IsNullOrEmpty(address)) builder.AppendLine(address);
+            if (!String.IsNullOrEmpty(part)) builder.AppendLine(part);
         }
     }
 }

@@ -1,6 +1,5 @@
 using System;
 using System.ComponentModel;
-using Tools.Model;
 using System.Linq;
 using System.Linq.Expressions;
 using System.Runtime.CompilerServices;

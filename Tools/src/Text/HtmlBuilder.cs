@@ -8,7 +8,7 @@ namespace Tools.Text
     public static class HtmlBuilder
     {
         /// <summary>
-        /// Converts plain text formatted with single CRs into HTML formatted with paragraphss.
+        /// Converts plain text formatted with single CRs into HTML formatted with paragraphs.
         /// </summary>
         /// <param name="text">Plain text to be converted.</param>
         /// <returns>HTML code representing the text.</returns>

@@ -8,7 +8,7 @@ namespace Tools.Text
     public static class TextFormatter
     {
         /// <summary>
-        /// Changes the case of text mangaled by being in ALL CAPS.
+        /// Changes the case of text mangled by being in ALL CAPS.
         /// Tries to split sentences and changes the case accordingly.
         /// </summary>
         /// <param name="text">String to change.</param>
