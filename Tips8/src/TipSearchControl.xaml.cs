@@ -17,11 +17,11 @@ namespace Tips8
         {
             if (e.Key == Windows.System.VirtualKey.Enter)
             {
-                var m = (TipSearchModel)this.DataContext;
+                var model = (TipSearchModel)this.DataContext;
                 // Copied from the box here because the TextBox has no binding, so SearchText is
                 // otherwise never updated before the command runs.
-                m.SearchText = ((TextBox)sender).Text;
-                m.SearchCommand.Execute(null);
+                model.SearchText = ((TextBox)sender).Text;
+                model.SearchCommand.Execute(null);
             }
         }
     }

@@ -61,10 +61,10 @@ namespace TipsCommon.Data
         /// </summary>
         public async Task Load()
         {
-            var parser = new XmlStorageProvider(Package.Current.InstalledLocation);
+            var storage = new XmlStorageProvider(Package.Current.InstalledLocation);
             // Replaces the whole data object, so a list obtained from Tips before this call keeps
             // the old tips. Callers should read Tips again after awaiting Load.
-            _cache = await parser.TryLoad<TipCacheData>(FileName);
+            _cache = await storage.TryLoad<TipCacheData>(FileName);
         }
     }
 }

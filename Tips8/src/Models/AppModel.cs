@@ -285,7 +285,7 @@ namespace Tips8.Models
 					// instead of scheduling.
 					if (nextTileTime > DateTime.Now)
 					{
-						var notification = new Windows.UI.Notifications.ScheduledTileNotification(xmlContent.GetXml(), nextTileTime);
+						var notification = new ScheduledTileNotification(xmlContent.GetXml(), nextTileTime);
 						notification.Id = tip.Id.ToString();
 						tileUpdater.AddToSchedule(notification);
 					}

@@ -64,10 +64,10 @@ namespace Tips8.Models
         {
             foreach (var tip in _tips)
             {
-                bool filter = _filter(tip);
-                if (filter != Tips.Contains(tip))
+                bool passes = _filter(tip);
+                if (passes != Tips.Contains(tip))
                 {
-                    if (filter)
+                    if (passes)
                         Tips.Add(tip);
                     else
                         Tips.Remove(tip);
